@@ -17,8 +17,7 @@ public class PhyshicsMovement : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Singleton<GameManager>.Instance.accelerating) {
-			// The force points along world forward, not along the body's facing.
-			myRigidBody.AddForce(speed * Vector3.forward );
+			myRigidBody.AddForce(speed * transform.forward );
 		}
 		
 		if (rigidbody.velocity.magnitude > 1) {

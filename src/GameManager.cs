@@ -8,6 +8,7 @@ public class Prefabs {
 	public GameObject fxSkidmarks;
 	public GameObject fxProgress;
 	public GameObject fxKMH;
+	public GameObject fxTrail;
 	public GameObject windowPreClose;
 	public GameObject windowMainMenu;
 	public GameObject windowLevelSelection;

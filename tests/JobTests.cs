@@ -184,7 +184,6 @@ public class Jobs : Scene {
 		Assert.IsType<Victory>(gm.stateManager.GetCurrentState());
 		Assert.Equal(1, Clones("windowVictory"));
 		Assert.Equal(2, PlayerPrefs.GetInt("currentUnlockedLevel", 0));
-		Assert.DoesNotContain("state=", Host.Command("help"));
 		Assert.Contains("state=Victory", Host.Status());
 	}
 

@@ -23,10 +23,13 @@ public static class Host {
 	public static void Main(string[] args) {
 		if (args.Contains("android")) Application.platform = RuntimePlatform.Android;
 		Build();
+		// the engine's first frame starts the scripts
+		Frames(1);
 		Console.WriteLine(HELP);
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit") {
-			string output = Command(line);
+			string output;
+			try { output = Command(line); } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { output = HELP; }
 			if (output != "") Console.WriteLine(output);
 			Console.WriteLine(Status());
 		}

@@ -191,8 +191,8 @@ public class PlayerVehicle : MonoBehaviour {
 		}
 		
 		//change the angle of rotation
-		xRotation += DEFAULT_BRAKE_TORQUE;
-		// xRotation grows by 10 degrees every frame; the meshes lerp toward it at deltaTime × 10.
+		xRotation += FrontLeftWheel.rpm * 6 * Time.deltaTime;
+		// rpm × 6 gives degrees per second; the meshes lerp toward it at deltaTime × 10.
 		Quaternion RotationFront = Quaternion.Euler(xRotation,FrontLeftWheel.steerAngle,0);
 		Quaternion RotationBack = Quaternion.Euler(xRotation,0,0);
 		// In reverse the front meshes mirror the rear wheels' steer angle.

@@ -31,9 +31,8 @@ public class BannerNewUI : MonoBehaviour {
 			url = IAS_Manager.Instance.GetAdURL(bannerID, false);
 			
 			//sprite
-			Sprite sprt = new Sprite();
 			// Always cuts a fixed 300x480 region from the texture's bottom-left corner.
-			sprt = Sprite.Create(overlayTexture, new Rect(0,0,300,480), Vector2.zero);
+			Sprite sprt = Sprite.Create(overlayTexture, new Rect(0,0,300,480), Vector2.zero);
 			
 			//add this sprite on the npot overlay image 
 			bg = gameObject.AddComponent<Image>();

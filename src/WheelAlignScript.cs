@@ -9,8 +9,6 @@ public class WheelAlignScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		RaycastHit hit = new RaycastHit();
-		
 		transform.rotation = CorrespondingCollider.transform.rotation * Quaternion.Euler(RotationValue,0,0);
 		// rpm × 6 gives degrees per second; the 0.25 factor makes the visual spin at a quarter of
 		// that.

@@ -14,30 +14,30 @@ public class BikeFuel : MonoBehaviour
 	
 		
 	private float vehicleSpeed;
-	private bool bikeFuel;
-	private float powerShift = 100;
+	private bool outOfFuel;
+	private float fuelLevel = 100;
 		
 	void Update ()
 	{
 		vehicleSpeed = vehicleRB.velocity.magnitude;
-		if ((vehicleSpeed > 1) && (powerShift > 0)) {
+		if ((vehicleSpeed > 1) && (fuelLevel > 0)) {
 			// Drains one unit per second while speed is above 1, so a full 100 lasts about 99
 			// seconds of driving.
-			powerShift -= Time.deltaTime;
-			if (powerShift % 2 == 0) {
-				powerShift -= 2;
+			fuelLevel -= Time.deltaTime;
+			if (fuelLevel % 2 == 0) {
+				fuelLevel -= 2;
 			}
 		}
 		// When empty, the gauge refills at once and the refuel window opens; the interstitial
 		// follows after 1 s and the continue button after 3 s.
-		if (powerShift < 1) {
-			powerShift = 100;
-			bikeFuel = true;
+		if (fuelLevel < 1) {
+			fuelLevel = 100;
+			outOfFuel = true;
 			bikeTimer = true;
 		}
-		fuelSlider.value = powerShift;
-		if (bikeFuel) {
-			bikeFuel = false;
+		fuelSlider.value = fuelLevel;
+		if (outOfFuel) {
+			outOfFuel = false;
 			refuelContinueButton.SetActive (false);
 			refuelText.SetActive (true);
 			refuelWindow.SetActive (true);

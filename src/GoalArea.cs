@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GoalArea : MonoBehaviour {
 
-	bool isEnable;
+	bool stopFired;
 	public GameObject[] personsArray;
 	private MovePerson lastPersonScript = null;
 	private GameObject bus;
@@ -17,7 +17,7 @@ public class GoalArea : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		isEnable = false ;
+		stopFired = false ;
 		
 		// SAVE THE NAME
 		stageName = transform.parent.name;
@@ -43,7 +43,7 @@ public class GoalArea : MonoBehaviour {
 	void OnTriggerExit (Collider other) {
 	if (other.gameObject.tag == "VEHICLE")
 	{	
-		isEnable = false ;
+		stopFired = false ;
 	}
 	}
 	
@@ -56,10 +56,10 @@ public class GoalArea : MonoBehaviour {
 		if ( (Singleton<GameManager>.Instance.dropingMode && stageName.Contains(Singleton<GameManager>.Instance.GetCurrentLevel()+"END") )  || ( ( !Singleton<GameManager>.Instance.dropingMode && !stageName.Contains("END") )) )
 		{
 			// CHECK IF BUS IS STOPED
-			if (other.gameObject.rigidbody.velocity.magnitude < 0.1f && !isEnable ) {
-				// isEnable makes the stop fire once; it resets only when the vehicle leaves the
+			if (other.gameObject.rigidbody.velocity.magnitude < 0.1f && !stopFired ) {
+				// stopFired makes the stop fire once; it resets only when the vehicle leaves the
 				// trigger.
-				isEnable = true ;
+				stopFired = true ;
 				// Drop-off zones collect every passenger already retagged FINALSTAGE during
 				// pickup.
 				personsArray = GameObject.FindGameObjectsWithTag( stageName.Contains("END") ? "FINALSTAGE" : stageName );
